@@ -183,9 +183,9 @@ namespace Welririx.Billing
                     
                     if (twOperationHours != null)
                     {                                            
-                        // A key above 1 is treated as an existing row to update; 0, 1 or a
+                        // A key above 0 is treated as an existing row to update; 0 or a
                         // negative key goes to Add. The delete handler uses the same threshold.
-                        if (twOperationHours.TWOperationHoursKey > 1)
+                        if (twOperationHours.TWOperationHoursKey > 0)
                         {
                             result += twOperationHours.Update();
                         }
@@ -309,7 +309,7 @@ namespace Welririx.Billing
         #region OnDeleteOperationHours()
         /// <summary>
         /// Deletes only the first key in DeletedKeys, through a fresh component, so the entry held
-        /// for editing in CompList is left as it is. Keys of 1 or less are skipped without an
+        /// for editing in CompList is left as it is. Keys of 0 or less are skipped without an
         /// error.
         /// </summary>
         public Result OnDeleteOperationHours()
@@ -321,7 +321,7 @@ namespace Welririx.Billing
             {
                 int operationHoursKey = Converter.CastToInt(gs.DeletedKeys[0]);
 
-                if (operationHoursKey > 1)
+                if (operationHoursKey > 0)
                 {
                     ITWOperationHours twOperationHours = NewComponent(m_TWOPERATIONHOURSMoniker
                                                                    , base.CurrentUser) as ITWOperationHours;
@@ -439,7 +439,7 @@ namespace Welririx.Billing
                                     else if (twOperationHourse.OrderID == twOperationHours.OrderID)
                                     {
                                         p_isValid = false;
-                                        result += DisplayMessage("RepeatedOrderID", GetDecoratedName("ddDayDisplayOrder"), null);
+                                        result += DisplayMessage("RepeatedOrderID", GetDecoratedName("ebDayDiaplayOrder"), null);
                                         break; 
                                     }
                                 }

@@ -1,0 +1,7 @@
+CREATE TABLE TWOperationHours (
+    TWOperationHoursKey INTEGER PRIMARY KEY AUTOINCREMENT,
+    OrderID INTEGER NOT NULL,
+    DayName TEXT NOT NULL,
+    OpenHour TEXT NOT NULL,
+    CloseHour TEXT NOT NULL
+);
