@@ -64,11 +64,15 @@ namespace Welririx.UI.Web.Controls
                 {
                     GridState state = new GridState();
                     Applet.SetControlValue(grid.UniqueID, state);
-                    key = Request.Form[grid.UniqueID + "$change"];
-                    handler = key == null ? handler : grid.ChangeHandler;
-                    if (Request.Form[grid.UniqueID + "$delete"] != null)
+                    string changed = Request.Form[grid.UniqueID + "$change"], deleted = Request.Form[grid.UniqueID + "$delete"];
+                    if (changed != null)
                     {
-                        state.DeletedKeys.Add(Request.Form[grid.UniqueID + "$delete"]);
+                        key = changed;
+                        handler = grid.ChangeHandler;
+                    }
+                    if (deleted != null)
+                    {
+                        state.DeletedKeys.Add(deleted);
                         handler = grid.DeleteHandler;
                     }
                 }
@@ -173,7 +177,11 @@ namespace Welririx.UI.Web.Controls
             set
             {
                 ClearSelection();
-                (Items.FindByValue(value) ?? new ListItem()).Selected = true;
+                ListItem item = Items.FindByValue(value);
+                if (item != null)
+                {
+                    item.Selected = true;
+                }
             }
         }
     }
