@@ -423,20 +423,20 @@ namespace Welririx.Billing
 
                     if (twOperationHoursCollection != null)
                     {
-                        foreach (ITWOperationHours twOperationHourse in twOperationHoursCollection)
+                        foreach (ITWOperationHours storedOperationHours in twOperationHoursCollection)
                         {
-                                if (twOperationHourse.TWOperationHoursKey != twOperationHours.TWOperationHoursKey)
+                                if (storedOperationHours.TWOperationHoursKey != twOperationHours.TWOperationHoursKey)
                                 {
                                     // The day name comparison ignores case, so "monday" and
                                     // "Monday" count as the same weekday. A null DayName on either
                                     // side throws here.
-                                    if (twOperationHourse.DayName.ToUpper() == twOperationHours.DayName.ToUpper())
+                                    if (storedOperationHours.DayName.ToUpper() == twOperationHours.DayName.ToUpper())
                                     {
                                         p_isValid = false;
                                         result += DisplayMessage("RepeatedDayName", GetDecoratedName("ddNameOfDay"), null);
                                         break; 
                                     }
-                                    else if (twOperationHourse.OrderID == twOperationHours.OrderID)
+                                    else if (storedOperationHours.OrderID == twOperationHours.OrderID)
                                     {
                                         p_isValid = false;
                                         result += DisplayMessage("RepeatedOrderID", GetDecoratedName("ebDayDiaplayOrder"), null);
